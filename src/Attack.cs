@@ -269,7 +269,7 @@ public class Attack : MovementNAnimation
         {
             // Grass breaks on any swing animation, or during a slash or spin, even outside the
             // isReallyAttacking window.
-            if (movement.anim.GetBool("isAttacking") || isUltimate)
+            if (anim.GetBool("isAttacking") || isUltimate)
             {
                 GrassDestroy(coll.gameObject);
             }

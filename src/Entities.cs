@@ -98,7 +98,7 @@ public class Entities : MonoBehaviour
     /// <summary>
     /// The offSet argument is overwritten before use, so only target matters; isInt is never read.
     /// </summary>
-    public void UpdateAnimation(Vector2 target, Vector2 offSet, bool swapCharacter, bool isInt = true)
+    public void UpdateAnimation(Vector2 target, Vector2 offSet = default(Vector2), bool swapCharacter = false, bool isInt = true)
 
     {
       

@@ -1,0 +1,304 @@
+// The game's scenes built in code, as Unity's scene files would hold them (those files, the prefabs and the
+// art are not part of this project): the "MainMenu" scene and the level. Prefabs sit under an inactive
+// root, so they never run; clips are blank placeholders.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Level
+{
+    public GameObject prefabs, player, sword, mainCamera, gameManager, canvas, ui, crossHair, pauseMenuObject, slime;
+    public GameObject manaOrb, hitEffect, spawnRift, transitionScreen, heart, smallSlash, mediumSlash, bigSlash;
+    public MovementNAnimation movement;
+    public Attack attack;
+    public PlayerStats stats;
+    public GameOver gameOver;
+    public PlayerStatFill hud;
+    public CameraFollow cameraFollow;
+    public CameraShake cameraShake;
+    public EnemySpawner spawner;
+    public Respawn respawn;
+    public SoundsList sounds;
+    public HealthBarTester tester;
+    public PauseMenuController pauseMenu;
+
+    public static AudioClip Clip(string name) => new AudioClip { name = name };
+
+    static AudioClip[] Clips(string name) => new[] { Clip(name + " Hurt"), Clip(name + " Death"), Clip(name + " Shoot") };
+
+    public static GameObject Make(string name, Transform parent = null, string tag = null, float x = 0, float y = 0)
+    {
+        GameObject go = new GameObject(name);
+        if (tag != null) go.tag = tag;
+        if (parent != null) go.transform.SetParent(parent, false);
+        go.transform.position = new Vector3(x, y, 0);
+        return go;
+    }
+
+    public GameObject Prefab(string name, string tag = null) => Make(name, prefabs.transform, tag);
+
+    // A screen point (as Input.mousePosition takes it) over a point of the world, for the main camera.
+    public static Vector3 ScreenPoint(Vector3 world)
+    {
+        Vector3 cam = Camera.main.transform.position;
+        return new Vector3((world.x - cam.x) / (5f * 1920f / 1080f) * 960f + 960f, (world.y - cam.y) / 5f * 540f + 540f, 0);
+    }
+
+    public static Level Build()
+    {
+        Level l = new Level();
+        l.prefabs = new GameObject("Prefabs");
+        l.prefabs.SetActive(false);
+        l.BuildPrefabs();
+        l.BuildGameManager();
+        l.BuildPlayer();
+        l.slime = l.AddEnemy<MeleeSlime>("Slime", 2.5f, 0.3f).gameObject;
+        l.slime.SetActive(true);
+        return l;
+    }
+
+    void BuildPrefabs()
+    {
+        hitEffect = Prefab("Hit Effect");
+        hitEffect.AddComponent<SpriteRenderer>();
+        hitEffect.AddComponent<FadeToWhite>();
+        manaOrb = Prefab("Mana Orb", "Mana");
+        manaOrb.AddComponent<SpriteRenderer>();
+        manaOrb.AddComponent<Rigidbody2D>();
+        CircleCollider2D orbCollider = manaOrb.AddComponent<CircleCollider2D>();
+        orbCollider.isTrigger = true;
+        orbCollider.radius = 0.15f;
+        manaOrb.AddComponent<ManaOrb>().timer = 0.6f;
+        spawnRift = Prefab("Spawn Rift");
+        spawnRift.AddComponent<SpriteRenderer>();
+        transitionScreen = Prefab("TransitionScreen 1");
+        transitionScreen.AddComponent<SpriteRenderer>();
+        transitionScreen.AddComponent<FadeToWhite>().constantAlpha = true;
+        heart = Prefab("Heart");
+        heart.AddComponent<Image>();
+        heart.AddComponent<Animator>().enabled = false;
+        smallSlash = Slash("Small Slash", 0.5f);
+        mediumSlash = Slash("Medium Slash", 0.8f);
+        bigSlash = Slash("Big Slash", 1.2f);
+    }
+
+    GameObject Slash(string name, float size)
+    {
+        GameObject slash = Prefab(name);
+        slash.AddComponent<SpriteRenderer>();
+        slash.AddComponent<Rigidbody2D>();
+        BoxCollider2D box = slash.AddComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(size, size);
+        UltimateSlash script = slash.AddComponent<UltimateSlash>();
+        script.vfxDamage = hitEffect;
+        script.vfxDamage2 = hitEffect;
+        return slash;
+    }
+
+    void BuildGameManager()
+    {
+        gameManager = Make("GameManager");
+        gameManager.SetActive(false);
+        spawner = gameManager.AddComponent<EnemySpawner>();
+        spawner.RoomLocations = new GameObject[4];
+        for (int i = 0; i < 4; i++) spawner.RoomLocations[i] = Make("Room Location " + (i + 1), gameManager.transform, null, 20 * i, 10);
+        spawner.Offset = new Vector2(3, 2);
+        sounds = gameManager.AddComponent<SoundsList>();
+        sounds.porcupineSounds = Clips("SpreadShooter");
+        sounds.slimeSounds = Clips("Slime");
+        sounds.flowerSounds = Clips("RapidShooter");
+        sounds.sentinelSounds = Clips("Sentinel");
+        sounds.pillBugSounds = Clips("BasicShooter");
+        sounds.turretSounds = Clips("Turret");
+        sounds.bossSounds = Clips("Boss");
+        sounds.grassCut = Clip("Grass Cut");
+        sounds.orbShatter = Clip("Orb Shatter");
+        sounds.heartAppear = Clip("Heart Appear");
+        sounds.teleportation = Clip("Teleportation");
+        sounds.death = Clip("Boss Death");
+        sounds.shoot = Clip("Boss Shoot");
+        sounds.knock = Clip("Boss Knock");
+        sounds.celebratory = Clip("Celebratory");
+        respawn = gameManager.AddComponent<Respawn>();
+        respawn.spawnRift = spawnRift;
+        // Turned on by the teleport rock that leaves the tutorial.
+        respawn.enabled = false;
+        gameManager.AddComponent<AudioSource>();
+        gameManager.SetActive(true);
+    }
+
+    void BuildPlayer()
+    {
+        player = Make("Player", null, "Player");
+        player.layer = LayerMask.NameToLayer("Player");
+        player.AddComponent<Animator>();
+        player.AddComponent<Rigidbody2D>();
+        player.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.8f);
+        player.AddComponent<SpriteRenderer>();
+        player.AddComponent<AudioSource>();
+        stats = player.AddComponent<PlayerStats>();
+        stats.manaDropGain = 10;
+        gameOver = player.AddComponent<GameOver>();
+        player.AddComponent<RoomEntering>();
+        Make("PlayerShadows", player.transform).AddComponent<SpriteRenderer>();
+
+        mainCamera = Make("Main Camera", null, "MainCamera");
+        mainCamera.transform.position = new Vector3(0, 0, -10);
+        mainCamera.AddComponent<Camera>();
+        cameraFollow = mainCamera.AddComponent<CameraFollow>();
+        cameraFollow.offSet = new Vector2(2, 1.5f);
+        cameraFollow.xRoomLimits = new Vector2(-100, 100);
+        cameraFollow.yRoomLimits = new Vector2(-100, 100);
+        cameraShake = mainCamera.AddComponent<CameraShake>();
+        cameraShake.ultimateShakeAmt = 3.2f;
+
+        crossHair = Make("CrossHair");
+        crossHair.AddComponent<SpriteRenderer>();
+        crossHair.AddComponent<CursorFollow>().crossHair = crossHair;
+        GameObject slashDirection = Make("Slash Direction", player.transform);
+        slashDirection.AddComponent<RotateToFace>().target = crossHair;
+
+        BuildHud();
+
+        // The Sword's Attack wakes before the Player's MovementNAnimation, so the shared animator is the Player's.
+        sword = Make("Sword", player.transform);
+        sword.AddComponent<BoxCollider2D>().isTrigger = true;
+        sword.AddComponent<AudioSource>();
+        attack = sword.AddComponent<Attack>();
+        attack.ringGlow = Make("Ring Glow", player.transform);
+        attack.ringGlow.SetActive(false);
+        attack.smallestSlash = smallSlash;
+        attack.mediumSlash = mediumSlash;
+        attack.biggestSlash = bigSlash;
+        attack.crosshair = crossHair.transform;
+        attack.RotationForSlash = slashDirection.transform;
+        attack.playerUIScript = hud;
+        attack.chargingSpin = Clip("Charging Spin");
+        attack.slashAttack = Clip("Slash Attack");
+        attack.Spin = Clip("Spin");
+
+        movement = player.AddComponent<MovementNAnimation>();
+        movement.moveSpeed = 1.75f;
+        movement.attackDuration = 30;
+        movement.attackKnockForward = 1;
+        movement.crossHair = crossHair.transform;
+        movement.teleportRightShadows = Shadows("Shadows Right");
+        movement.teleportUpShadows = Shadows("Shadows Up");
+        movement.teleportDownShadows = Shadows("Shadows Down");
+        movement.playerUIOBject = ui;
+        movement.attackScript = attack;
+        movement.playerUIScript = hud;
+        movement.walkingSteps = Clip("Walking");
+        movement.attackOne = Clip("Attack 1");
+        movement.attackTwo = Clip("Attack 2");
+        movement.attackThree = Clip("Attack 3");
+        movement.dash = Clip("Dash");
+
+        BuildPauseMenu();
+        gameOver.transitionScreen = transitionScreen;
+        gameOver.pauseMenu = pauseMenu;
+        gameOver.playerUI = hud;
+        tester = gameManager.AddComponent<HealthBarTester>();
+        tester.player = stats;
+    }
+
+    GameObject Shadows(string name)
+    {
+        GameObject shadows = Prefab(name);
+        shadows.AddComponent<SpriteRenderer>();
+        shadows.AddComponent<FadeToWhite>();
+        return shadows;
+    }
+
+    void BuildHud()
+    {
+        canvas = Make("Canvas");
+        canvas.AddComponent<AudioSource>();
+        ui = Make("Player Overall UI", canvas.transform, "UI");
+        ui.SetActive(false);
+        hud = ui.AddComponent<PlayerStatFill>();
+        hud.healthCanvas = Make("Hearts", ui.transform).transform;
+        hud.healthBGCanvas = Make("Heart BGs", ui.transform).transform;
+        hud.manaCanvas = Make("Mana Bars", ui.transform).transform;
+        hud.heartsList = new List<GameObject>();
+        hud.heartsBGList = new List<GameObject>();
+        hud.manaBarList = new List<GameObject>();
+        hud.heartObject = heart;
+        hud.heartBGObject = Prefab("Heart BG");
+        hud.heartBGObject.AddComponent<Image>();
+        hud.manaBarObject = Prefab("Mana Bar");
+        Make("Mana Bar Normal", hud.manaBarObject.transform).AddComponent<Image>().fillAmount = 0;
+        Make("Mana Bar Full", hud.manaBarObject.transform).AddComponent<Image>().gameObject.SetActive(false);
+        Make("Charging Bar", hud.manaBarObject.transform).AddComponent<Image>().fillAmount = 0;
+        hud.startingHealth = 6;
+        hud.manaPerBar = 50;
+        hud.startingManaBar = 2;
+        hud.chargeComplete = Clip("Charge Complete");
+        ui.SetActive(true);
+        stats.canvasHUD = ui;
+    }
+
+    void BuildPauseMenu()
+    {
+        pauseMenuObject = Make("Pause Menu", canvas.transform);
+        pauseMenuObject.SetActive(false);
+        pauseMenuObject.AddComponent<AudioSource>();
+        pauseMenu = pauseMenuObject.AddComponent<PauseMenuController>();
+        pauseMenu.onClickSound = Clip("Click");
+        pauseMenu.playerUIScreen = ui;
+        pauseMenu.pauseScreen = Screen("Pause Screen", pauseMenuObject);
+        pauseMenu.gameOverScreen = Screen("Game Over Screen", pauseMenuObject);
+        pauseMenu.howToPlayScreen = new[] { Screen("How To Play 1", pauseMenuObject), Screen("How To Play 2", pauseMenuObject) };
+        pauseMenuObject.SetActive(true);
+    }
+
+    static GameObject Screen(string name, GameObject menu)
+    {
+        GameObject screen = Make(name, menu.transform);
+        screen.SetActive(false);
+        return screen;
+    }
+
+    // An enemy as its prefab holds it, left inactive so the caller can set its own fields before it wakes.
+    public T AddEnemy<T>(string name, float x, float y) where T : Entities
+    {
+        GameObject enemy = Make(name, null, "EnemyTarget", x, y);
+        enemy.SetActive(false);
+        enemy.AddComponent<SpriteRenderer>();
+        enemy.AddComponent<Animator>();
+        enemy.AddComponent<Rigidbody2D>().mass = 250000;
+        enemy.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
+        T script = enemy.AddComponent<T>();
+        script.colliderBox = enemy.AddComponent<BoxCollider2D>();
+        script.colliderBox.isTrigger = true;
+        script.colliderBox.size = new Vector2(0.6f, 0.6f);
+        script._maxHealth = 150;
+        script._movementSpeed = 1;
+        script.manaDrops = manaOrb;
+        script.manaDropCount = 3;
+        script.attackVFX = hitEffect;
+        script.attackVFX2 = hitEffect;
+        script.spawnPoint = Make("Spawn Point", enemy.transform);
+        return script;
+    }
+
+    // The "MainMenu" scene: the menu with its screens, and the transition that Play fades in.
+    public static MainMenuController BuildMainMenu()
+    {
+        GameObject menu = Make("Main Menu");
+        menu.SetActive(false);
+        menu.AddComponent<AudioSource>();
+        MainMenuController controller = menu.AddComponent<MainMenuController>();
+        controller.onClickSound = Clip("Click");
+        controller.mainMenuScreen = Make("Main Menu Screen", menu.transform);
+        controller.howToPlayScreen = new[] { Screen("How To Play 1", menu), Screen("How To Play 2", menu), Screen("How To Play 3", menu) };
+        controller.creditsScreen = Screen("Credits Screen", menu);
+        menu.AddComponent<EnableCursor>();
+        menu.SetActive(true);
+        GameObject transition = Make("TransitionScreen 1");
+        transition.AddComponent<SpriteRenderer>();
+        transition.AddComponent<FadeToWhite>().enabled = false;
+        return controller;
+    }
+}
