@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class Level
 {
     public GameObject prefabs, player, sword, mainCamera, gameManager, canvas, ui, crossHair, pauseMenuObject, slime;
-    public GameObject manaOrb, hitEffect, spawnRift, transitionScreen, heart, smallSlash, mediumSlash, bigSlash;
+    public GameObject manaOrb, upgradeOrb, heartDrop, hitEffect, spawnRift, transitionScreen, heart, smallSlash, mediumSlash, bigSlash;
     public MovementNAnimation movement;
     public Attack attack;
     public PlayerStats stats;
@@ -69,6 +69,14 @@ public class Level
         orbCollider.isTrigger = true;
         orbCollider.radius = 0.15f;
         manaOrb.AddComponent<ManaOrb>().timer = 0.6f;
+        upgradeOrb = Prefab("Upgrade Orb", "Mana");
+        upgradeOrb.AddComponent<SpriteRenderer>();
+        upgradeOrb.AddComponent<Rigidbody2D>();
+        upgradeOrb.AddComponent<CircleCollider2D>().isTrigger = true;
+        heartDrop = Prefab("Heart Drop");
+        heartDrop.AddComponent<SpriteRenderer>();
+        heartDrop.AddComponent<CircleCollider2D>().isTrigger = true;
+        heartDrop.AddComponent<HealthPotion>();
         spawnRift = Prefab("Spawn Rift");
         spawnRift.AddComponent<SpriteRenderer>();
         transitionScreen = Prefab("TransitionScreen 1");
@@ -207,7 +215,7 @@ public class Level
     {
         GameObject shadows = Prefab(name);
         shadows.AddComponent<SpriteRenderer>();
-        shadows.AddComponent<FadeToWhite>();
+        shadows.AddComponent<FadeToWhite>().rateOverTime = 2;
         return shadows;
     }
 
@@ -281,6 +289,58 @@ public class Level
         script.attackVFX2 = hitEffect;
         script.spawnPoint = Make("Spawn Point", enemy.transform);
         return script;
+    }
+
+    // A pickup lying in the level: HealthPotion or Potion.
+    public GameObject AddPickup<T>(string name, float x, float y) where T : MonoBehaviour
+    {
+        GameObject pickup = Make(name, null, null, x, y);
+        pickup.AddComponent<SpriteRenderer>();
+        pickup.AddComponent<CircleCollider2D>().isTrigger = true;
+        pickup.AddComponent<T>();
+        return pickup;
+    }
+
+    // Grass that the sword or a slash breaks, dropping a heart.
+    public GameObject AddGrass(float x, float y)
+    {
+        GameObject grass = Breakable("Grass", x, y);
+        DropItem drop = grass.AddComponent<DropItem>();
+        drop.droppedItem = heartDrop;
+        drop.enabled = false;
+        return grass;
+    }
+
+    // The two upgrade orbs side by side: breaking one takes its upgrade and fades the other.
+    public (IncreaseMaxHealth health, IncreaseMaxMana mana) AddUpgrades(float x, float y)
+    {
+        IncreaseMaxHealth health = Breakable("Health Upgrade", x, y).AddComponent<IncreaseMaxHealth>();
+        IncreaseMaxMana mana = Breakable("Mana Upgrade", x + 1, y).AddComponent<IncreaseMaxMana>();
+        health.manaObject = mana.gameObject;
+        health.orbDrops = upgradeOrb;
+        mana.healthObject = health.gameObject;
+        mana.orbDrops = upgradeOrb;
+        return (health, mana);
+    }
+
+    GameObject Breakable(string name, float x, float y)
+    {
+        GameObject thing = Make(name, null, "Destructibles", x, y);
+        thing.AddComponent<SpriteRenderer>();
+        thing.AddComponent<Animator>().enabled = false;
+        thing.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        return thing;
+    }
+
+    // The hidden area's wall: walking into it removes the wall and fades it out.
+    public GameObject AddSecret(float x, float y)
+    {
+        GameObject secret = Make("SECRET", null, "Secret", x, y);
+        secret.AddComponent<SpriteRenderer>();
+        secret.AddComponent<BoxCollider2D>().isTrigger = true;
+        secret.AddComponent<EdgeCollider2D>();
+        secret.AddComponent<FadeToWhite>().enabled = false;
+        return secret;
     }
 
     // The "MainMenu" scene: the menu with its screens, and the transition that Play fades in.
