@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class Level
 {
     public GameObject prefabs, player, sword, mainCamera, gameManager, canvas, ui, crossHair, pauseMenuObject, slime;
-    public GameObject manaOrb, upgradeOrb, heartDrop, hitEffect, spawnRift, transitionScreen, heart, smallSlash, mediumSlash, bigSlash;
+    public GameObject bullet, manaOrb, upgradeOrb, heartDrop, hitEffect, spawnRift, transitionScreen, heart, smallSlash, mediumSlash, bigSlash;
     public MovementNAnimation movement;
     public Attack attack;
     public PlayerStats stats;
@@ -30,8 +30,8 @@ public class Level
     {
         GameObject go = new GameObject(name);
         if (tag != null) go.tag = tag;
-        if (parent != null) go.transform.SetParent(parent, false);
         go.transform.position = new Vector3(x, y, 0);
+        if (parent != null) go.transform.SetParent(parent, false);
         return go;
     }
 
@@ -69,6 +69,11 @@ public class Level
         orbCollider.isTrigger = true;
         orbCollider.radius = 0.15f;
         manaOrb.AddComponent<ManaOrb>().timer = 0.6f;
+        bullet = Prefab("Bullet");
+        bullet.AddComponent<SpriteRenderer>();
+        bullet.AddComponent<Rigidbody2D>();
+        bullet.AddComponent<CircleCollider2D>().radius = 0.1f;
+        bullet.AddComponent<BulletAI>();
         upgradeOrb = Prefab("Upgrade Orb", "Mana");
         upgradeOrb.AddComponent<SpriteRenderer>();
         upgradeOrb.AddComponent<Rigidbody2D>();
@@ -288,6 +293,57 @@ public class Level
         script.attackVFX = hitEffect;
         script.attackVFX2 = hitEffect;
         script.spawnPoint = Make("Spawn Point", enemy.transform);
+        return script;
+    }
+
+    // An enemy prefab, as EnemySpawner's room lists hold them.
+    public T AddEnemyPrefab<T>(string name) where T : Entities
+    {
+        T script = AddEnemy<T>(name, 0, 0);
+        script.transform.SetParent(prefabs.transform, false);
+        script.gameObject.SetActive(true);
+        return script;
+    }
+
+    // A wall, debris or door: a solid box.
+    public GameObject AddWall(string name, string tag, float x, float y, float width, float height)
+    {
+        GameObject wall = Make(name, null, tag, x, y);
+        wall.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
+        return wall;
+    }
+
+    // A trigger area, such as a room's "Room N" spawn trigger.
+    public GameObject AddArea(string name, string tag, float x, float y, float width, float height)
+    {
+        GameObject area = Make(name, null, tag, x, y);
+        BoxCollider2D box = area.AddComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(width, height);
+        return area;
+    }
+
+    public RoomLimit AddRoomLimit(float x, float y, Vector2 limitX, Vector2 limitY, bool isEnable, params GameObject[] eventObjects)
+    {
+        RoomLimit limit = AddArea("Room Limit", null, x, y, 2, 2).AddComponent<RoomLimit>();
+        limit.roomLimitX = limitX;
+        limit.roomLimitY = limitY;
+        limit.hasEvent = eventObjects.Length > 0;
+        limit.eventObjects = eventObjects;
+        limit.isEnable = isEnable;
+        return limit;
+    }
+
+    // The rock that carries the player to the next area once its animation is on.
+    public TeleportRock AddTeleportRock(string name, float x, float y, Vector2 target)
+    {
+        GameObject rock = AddArea(name, null, x, y, 1, 1);
+        rock.AddComponent<Animator>().enabled = false;
+        TeleportRock script = rock.AddComponent<TeleportRock>();
+        script.targetLocation = Make("Teleport Target", null, null, target.x, target.y);
+        script.transitionScreen = transitionScreen;
+        script.teleportVFX = Prefab("Teleport VFX");
+        script.centre = Make("Centre", rock.transform);
         return script;
     }
 

@@ -8,7 +8,7 @@ using Xunit;
 static class Play
 {
     // A clean engine with the level built as the start builds it, woken and one frame run.
-    public static Level Start(bool withSlime = true)
+    public static Level Start(bool withSlime = true, System.Action<Level> setup = null)
     {
         Engine.Reset();
         CameraFollow.isPanning = false;
@@ -17,6 +17,7 @@ static class Play
         PauseMenuController.isPaused = false;
         Level level = Level.Build();
         if (!withSlime) level.slime.SetActive(false);
+        setup?.Invoke(level);
         Engine.Step();
         return level;
     }
@@ -45,11 +46,14 @@ static class Play
         }
     }
 
-    public static int Count(string name)
+    // Every active object of that name.
+    public static List<GameObject> All(string name)
     {
         List<GameObject> found = new List<GameObject>();
         for (GameObject o; (o = GameObject.Find(name)) != null; o.name = "counted") found.Add(o);
         foreach (GameObject o in found) o.name = name;
-        return found.Count;
+        return found;
     }
+
+    public static int Count(string name) => All(name).Count;
 }
