@@ -347,6 +347,48 @@ public class Level
         return script;
     }
 
+    // A pressure button: stepping on it acts on its target.
+    public ButtonTrigger AddButton(string name, float x, float y, GameObject target)
+    {
+        GameObject button = Make(name, null, null, x, y);
+        button.AddComponent<CircleCollider2D>().isTrigger = true;
+        button.AddComponent<Animator>().enabled = false;
+        ButtonTrigger trigger = button.AddComponent<ButtonTrigger>();
+        trigger.targetObject = target;
+        trigger.activationSound = Clip("Button");
+        return trigger;
+    }
+
+    // A door or switch that the camera pans to before it plays.
+    public PanToObject AddPanTarget(string name, string tag, float x, float y)
+    {
+        GameObject target = AddWall(name, tag, x, y, 1, 1);
+        target.AddComponent<SpriteRenderer>();
+        target.AddComponent<Animator>().enabled = false;
+        PanToObject pan = target.AddComponent<PanToObject>();
+        pan.waitTime = 1;
+        pan.smooth = 5;
+        pan.doorOpening = Clip("Door Opening");
+        return pan;
+    }
+
+    // The in-order puzzle: its children, in order, are the steps that buttons aim at.
+    public InOrderPuzzle AddPuzzle(float x, float y)
+    {
+        GameObject puzzle = Make("Puzzle", null, null, x, y);
+        puzzle.SetActive(false);
+        for (int i = 1; i <= 3; i++)
+        {
+            GameObject step = Make("Puzzle Step " + i, puzzle.transform, "PuzzleButton", i, 0);
+            step.AddComponent<CircleCollider2D>().isTrigger = true;
+            PanToObject pan = step.AddComponent<PanToObject>();
+            pan.smooth = 5;
+        }
+        InOrderPuzzle script = puzzle.AddComponent<InOrderPuzzle>();
+        puzzle.SetActive(true);
+        return script;
+    }
+
     // A pickup lying in the level: HealthPotion or Potion.
     public GameObject AddPickup<T>(string name, float x, float y) where T : MonoBehaviour
     {
