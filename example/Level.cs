@@ -21,6 +21,10 @@ public class Level
     public SoundsList sounds;
     public HealthBarTester tester;
     public PauseMenuController pauseMenu;
+    public Boss1 boss;
+    public GameObject bossUI;
+    public EnterBoss bossEntrance;
+    public StunCollider[] lasers;
 
     public static AudioClip Clip(string name) => new AudioClip { name = name };
 
@@ -387,6 +391,69 @@ public class Level
         InOrderPuzzle script = puzzle.AddComponent<InOrderPuzzle>();
         puzzle.SetActive(true);
         return script;
+    }
+
+    // The boss arena: "Level 1 Boss" (hidden until the player walks through the entrance) with its orb,
+    // two stun lasers, its health bar, the arena's bottom wall and the music that the entrance switches.
+    public Boss1 AddBoss()
+    {
+        boss = AddEnemy<Boss1>("Level 1 Boss", 0, 5);
+        boss.gameObject.AddComponent<AudioSource>();
+        boss._maxHealth = 200;
+        boss._movementSpeed = 2;
+        boss.xMin = -4;
+        boss.xMax = 4;
+        boss.yMin = 3;
+        boss.yMax = 7;
+        boss.bullet = bullet;
+        boss.projectileSpeed = 10;
+        boss.shootTimes = 2;
+        boss.spreadShotBulletAmount = 5;
+        boss.spreadShotAngle = 90;
+        boss.timeBetweenShots = 0.5f;
+        boss.windUpTime = 1;
+        boss.chargeSpeedMultiplier = 6;
+        boss.minionObject = AddEnemyPrefab<MeleeSlime>("Slime").gameObject;
+        boss.spawnCount = 2;
+        boss.spawnRift = spawnRift;
+        boss.fadeTime = 1;
+        boss.stunTime = 2;
+        boss.stunVFX = Prefab("Stun VFX");
+        boss.bossExplodeVFX = Prefab("Boss Explosion");
+        boss.fireworks = Prefab("Fireworks");
+        boss.endGame = Prefab("End Game");
+        boss.endGame.AddComponent<EndGame>();
+        boss.orb = Make("Boss Orb", boss.transform);
+        boss.orb.AddComponent<Animator>();
+        boss.orb.SetActive(false);
+        lasers = new StunCollider[2];
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject laser = AddWall("Laser " + (i + 1), null, 6 * i - 3, 5, 0.5f, 0.5f);
+            GameObject start = Make("Laser Start", laser.transform);
+            start.AddComponent<LineRenderer>();
+            start.AddComponent<ParticleSystem>();
+            lasers[i] = laser.AddComponent<StunCollider>();
+            lasers[i].bossObject = boss.gameObject;
+        }
+        boss.gameObject.AddComponent<MultiObjectCheck>().targetObjectArray = new[] { lasers[0].gameObject, lasers[1].gameObject };
+
+        bossUI = Make("Boss UI", canvas.transform);
+        bossUI.SetActive(false);
+        BossHealthUI healthUI = bossUI.AddComponent<BossHealthUI>();
+        healthUI.bossHealthBar = Make("Boss Health Bar", bossUI.transform).AddComponent<Image>();
+        healthUI.bossHealthBarFill = Make("Boss Health Bar Fill", bossUI.transform).AddComponent<Image>();
+        healthUI.bossObject = boss.gameObject;
+
+        bossEntrance = AddArea("Boss Entrance", null, 0, -2, 2, 1).AddComponent<EnterBoss>();
+        bossEntrance.bossObject = boss.gameObject;
+        bossEntrance.bossUI = bossUI;
+        bossEntrance.audioSource = Make("Music").AddComponent<AudioSource>();
+        bossEntrance.audioSource.clip = Clip("Level Music");
+        bossEntrance.audioSource.Play();
+        bossEntrance.bossMusic = Clip("Boss Music");
+        AddWall("Arena Wall", "WorldBorders", 0, -6, 20, 1);
+        return boss;
     }
 
     // A pickup lying in the level: HealthPotion or Potion.

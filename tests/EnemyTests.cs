@@ -196,7 +196,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void EnemiesHurtOnTouchUnlessStunned()
+    public void EnemiesHurtOnTouchUnlessStunnedAndAChargingBossPullsThePlayerIn()
     {
         Level l = Play.Start(withSlime: false);
         Turret turret = Shooter<Turret>(l, "turret shooter", 0.3f, 0, 0, 1);
@@ -209,6 +209,13 @@ public class EnemyTests
         turret.isStunned = false;
         Engine.Run(0.05f);
         Assert.Equal(4, l.stats.health);
+
+        Boss1 boss = l.AddBoss();
+        boss.transform.position = new Vector3(0, 0.5f, 0);
+        boss.gameObject.SetActive(true);
+        boss.isCharging = true;
+        Engine.Run(0.05f);
+        Assert.True(l.player.GetComponent<Rigidbody2D>().velocity.y > 0);
     }
 
     [Fact]
