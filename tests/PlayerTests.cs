@@ -193,6 +193,36 @@ public class PlayerTests
     }
 
     [Fact]
+    public void ChargeBarColoursByThirdsMarksAFullBarAndPausesOnIt()
+    {
+        Level l = Play.Start(withSlime: false);
+        l.stats.RegainMana(200);
+        Assert.Equal(100, l.stats.mana);
+        Assert.Equal(1, Bar(l, 1));
+        Image charging = l.hud.manaBarList[0].transform.Find("Charging Bar").GetComponent<Image>();
+        GameObject full = l.hud.manaBarList[0].transform.Find("Mana Bar Full").gameObject;
+        Input.SetMouseButton(1, true);
+        Engine.Run(0.5f);
+        Assert.Equal((Color)new Color32(209, 255, 0, 255), charging.color);
+        Engine.Run(0.5f);
+        Assert.Equal((Color)new Color32(0, 181, 255, 255), charging.color);
+        Engine.Run(1);
+        Assert.Equal((Color)new Color32(255, 0, 0, 255), charging.color);
+        Engine.Run(0.6f);
+        Assert.True(full.activeSelf);
+        Assert.Equal(l.hud.chargeComplete, l.canvas.GetComponent<AudioSource>().clip);
+        float reached = l.hud.chargeBarValue;
+        Engine.Run(0.8f);
+        Assert.Equal(reached, l.hud.chargeBarValue);
+        Engine.Run(0.5f);
+        Assert.True(l.hud.chargeBarValue > reached);
+        Input.SetMouseButton(1, false);
+        Engine.Step();
+        Assert.False(full.activeSelf);
+        Assert.Equal(0, charging.fillAmount);
+    }
+
+    [Fact]
     public void ChargingThreeSecondsWithABarSpinsThenSixSecondsWithTwoBars()
     {
         foreach (var (mana, seconds) in new[] { (50, 3f), (100, 6f) })
