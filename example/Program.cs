@@ -45,11 +45,13 @@ static class Program
         Report("orbs collected");
     }
 
+    static float ManaBar() => level.hud.manaBarList[0].transform.Find("Mana Bar Normal").GetComponent<UnityEngine.UI.Image>().fillAmount;
+
     static void Report(string what)
     {
         Entities slime = level.slime.GetComponent<Entities>();
         Console.WriteLine($"{SceneManager.GetActiveScene().name} | {what}: player {(Vector2)level.player.transform.position}, " +
-            $"hearts {level.hud.heartsList.Count}, mana {level.stats.mana}, " +
+            $"hearts {level.hud.heartsList.Count}, mana {level.stats.mana} (first bar {ManaBar():F2} full), " +
             $"slime health {slime._currentHealth} state {level.slime.GetComponent<Animator>().GetInteger("State")} active {level.slime.activeSelf}, " +
             $"mana orb left {GameObject.Find("Mana Orb(Clone)") != null}");
     }
