@@ -83,8 +83,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeFlag = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
