@@ -257,13 +257,13 @@ namespace UnityEngine
             foreach (Rigidbody2D rb in components.OfType<Rigidbody2D>().ToArray())
                 if (rb.go.activeInHierarchy) rb.transform.position += (Vector3)(rb.velocity * 0.02f);
             Collider2D[] colliders = components.OfType<Collider2D>().Where(c => c.on && c.go.activeInHierarchy && !(c is EdgeCollider2D)).ToArray();
+            Rigidbody2D[] bodies = colliders.Select(c => c.GetComponentInParent<Rigidbody2D>()).ToArray();
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D ra = a.GetComponentInParent<Rigidbody2D>(), rb = b.GetComponentInParent<Rigidbody2D>();
-                    if (a.go == b.go || (ra == null && rb == null) || ra == rb || !Overlap(a, b)) continue;
+                    if (a.go == b.go || (bodies[i] == null && bodies[j] == null) || bodies[i] == bodies[j] || !Overlap(a, b)) continue;
                     now.Add((a, b));
                 }
             HashSet<(Collider2D, Collider2D)> before = contacts;
@@ -280,9 +280,7 @@ namespace UnityEngine
         // As in Unity, these reach disabled behaviours too.
         static void Deliver(GameObject go, string message, object arg)
         {
-            if (go.destroyed) return;
-            foreach (Component c in go.components.ToArray())
-                if (c is MonoBehaviour && !c.destroyed) Send(c, message, arg);
+            if (!go.destroyed) go.SendMessage(message, arg);
         }
 
         static bool Overlap(Collider2D a, Collider2D b)
