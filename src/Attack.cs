@@ -130,16 +130,14 @@ public class Attack : MovementNAnimation
     // Update the colliders rotation and size depending on the direction the player is facing
     public void SwordColliderUpdate(string whichDirection)
     {
-        // Updates the shared direction first, but the switch below uses the argument passed in.
-        // When called from FixedUpdate, that argument holds the previous value, so the offset lags
-        // one step behind the new direction.
+        // Updates the shared direction first, and the switch below uses that new direction.
         GetDirection(out direction);
 
         // Default size while updating the offsetPos
         goBoxCollider2D.size = new Vector2(0.7f, 0.7f);
 
         // An unknown string leaves the offset unchanged, with the size already reset to 0.7.
-        switch (whichDirection)
+        switch (direction)
         {
             case "North":
                 {

@@ -41,8 +41,8 @@ public class BossHealthUI : MonoBehaviour
             BossHealthFill(bossObject.GetComponent<Boss1>()._currentHealth);
         }
 
-        // Repeats every frame while health is exactly 0, restarting the fade each time.
-        if (bossObject.GetComponent<Boss1>()._currentHealth == 0) {
+        // Repeats every frame while health is 0 or below, restarting the fade each time.
+        if (bossObject.GetComponent<Boss1>()._currentHealth <= 0) {
             StartCoroutine(FadeOutHealth());
         }
     }

@@ -55,8 +55,8 @@ public class Enemy : BulletPatterns
 
     /// <summary>
     /// A shot cycle, with isNextEnter as the lock. States 4 and 5, set from outside, cancel the
-    /// remaining steps. The early exit frees the lock, but after the shot the lock is freed only if
-    /// the state is not 4 or 5.
+    /// remaining steps. The early exit frees the lock, and after the shot the lock is freed unless
+    /// the state is 5.
     /// </summary>
     IEnumerator WindUpShoot()
     {
@@ -81,7 +81,7 @@ public class Enemy : BulletPatterns
             if (animator.GetInteger("State") != 5 && animator.GetInteger("State") != 4)
                 animator.SetInteger("State", 1);
             yield return new WaitForSeconds(0.5f);
-            if (animator.GetInteger("State") != 5 && animator.GetInteger("State") != 4)
+            if (animator.GetInteger("State") != 5)
                 isNextEnter = true;
         }
     }

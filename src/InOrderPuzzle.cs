@@ -7,8 +7,7 @@ using UnityEngine;
 public class InOrderPuzzle : MonoBehaviour
 {
     /// <summary>
-    /// Never cleared, so reloading the scene appends duplicates after destroyed entries and index 0
-    /// to 2 keep pointing at the old ones.
+    /// Cleared in Awake with the three flags, so reloading the scene starts the puzzle afresh.
     /// </summary>
     public static List<GameObject> buttonObjects = new List<GameObject>();
     public static bool firstCheck;
@@ -17,6 +16,8 @@ public class InOrderPuzzle : MonoBehaviour
 
     private void Awake()
     {
+        buttonObjects.Clear();
+        firstCheck = secondCheck = thirdCheck = false;
         foreach (Transform child in transform)
         {
             buttonObjects.Add(child.gameObject);

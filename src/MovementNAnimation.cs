@@ -526,7 +526,7 @@ public class MovementNAnimation : MonoBehaviour
             oldPositions[oldPosNumber] = transform.position;
 
             // Prevents teleportation to the same spot thus negating the sudden jump / snap back
-            if (oldPositions[0].x == oldPositions[1].x)
+            if (oldPositions[0] == oldPositions[1])
             {
                 oldPositions[oldPosNumber] = tempStorage;           
             }         

@@ -38,9 +38,9 @@ public class Obstacle : MonoBehaviour
         if (coll.gameObject.tag == "Player") {
 
 
-            // Compares the layer number as text with a name, so the check only holds if the text
-            // differs from that name; a new fall coroutine starts each frame of contact.
-            if (player.layer.ToString() != "Invurnerable") {
+            // A dashing player is on the Invurnerable layer and does not fall; otherwise a new fall
+            // coroutine starts each frame of contact.
+            if (player.layer != LayerMask.NameToLayer("Invurnerable")) {
                 StartCoroutine(FallAnimation());
             }
             

@@ -33,10 +33,8 @@ public class SpreadShooter : BulletPatterns
             // length.
             ResetStun(10000 * Time.deltaTime);
             // StopCoroutine with a fresh enumerator does not match the running SpreadShot, so a
-            // spread already started keeps firing; isNextEnter is forced true so the next wind-up
-            // can begin.
+            // spread already started keeps firing; WindUpShot frees isNextEnter at its end.
             StopCoroutine(SpreadShot(bullet, spawnPoint.transform, numberOfBullets, 360, true));
-            isNextEnter = true;
         }
         //When in range of person to shoot
         if (_distance < shotRange)

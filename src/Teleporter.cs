@@ -78,9 +78,9 @@ public class Teleporter : BulletPatterns
             if (isStunned || animator.GetInteger("State") == 4)
             {
                
-                // Reset clears isTeleport, so the next Update in range can start a new cycle at
-                // once.
-                Reset();
+                // Clears only the cycle's lock, so the hit and the stun stand and the next Update in
+                // range can start a new cycle.
+                isTeleport = false;
                 yield break;
             }
 

@@ -123,7 +123,7 @@ public class BossTests
         Assert.Equal(1.5f, l.boss.idleTime);
         Engine.Run(0.25f);
         Assert.Equal(0.2f, fill.fillAmount, 3);
-        l.boss.GetHurt(40);
+        l.boss.GetHurt(50);
         Engine.Step();
         Assert.Equal(0, fill.fillAmount);
         Assert.Equal(0, fill.canvasRenderer.GetAlpha());

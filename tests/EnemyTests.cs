@@ -95,7 +95,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void BasicShooterWandersNearItsSpawnAndShootsInRangeButNotWhileStunned()
+    public void BasicShooterWandersNearItsSpawnAndShootsInRangeButNotWhileStunnedThenAgain()
     {
         Level l = Play.Start(withSlime: false);
         l.player.transform.position = new Vector3(20, 0, 0);
@@ -116,10 +116,13 @@ public class EnemyTests
         Assert.True(GameObject.Find("Bullet(Clone)").GetComponent<Rigidbody2D>().velocity.x < 0);
         Engine.Run(2.1f);
         Assert.Equal(2, Play.Count("Bullet(Clone)"));
-        Engine.Run(0.6f);
+
+        // Hit just after its shot: no shot while stunned, then it shoots again.
         shooter.GetHurt(10);
         Engine.Run(2);
         Assert.Equal(2, Play.Count("Bullet(Clone)"));
+        Engine.Run(7);
+        Assert.Equal(3, Play.Count("Bullet(Clone)"));
     }
 
     [Fact]
@@ -141,7 +144,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void SpreadShooterFiresAFullCircleAndWalksTowardAPlayerJustOutOfRange()
+    public void SpreadShooterFiresAFullCircleWalksTowardAPlayerJustOutOfRangeAndKeepsItsIntervalAfterAStun()
     {
         Level l = Play.Start(withSlime: false);
         SpreadShooter shooter = Shooter<SpreadShooter>(l, "SpreadShooter", 3, 0, 4, 1);
@@ -159,10 +162,18 @@ public class EnemyTests
         shooter.shotRange = 2;
         Engine.Run(0.5f);
         Assert.True(shooter.transform.position.x < 2.9f);
+
+        // A stun fires nothing, and after it the spreads keep their interval.
+        shooter.shotRange = 6;
+        shooter.GetHurt(10);
+        Engine.Run(2.5f);
+        Assert.Equal(6, Play.Count("Bullet(Clone)"));
+        Engine.Run(3.5f);
+        Assert.Equal(18, Play.Count("Bullet(Clone)"));
     }
 
     [Fact]
-    public void TeleporterFiresFiveAimedBulletsThenJumpsNearItsStart()
+    public void TeleporterFiresFiveAimedBulletsJumpsNearItsStartAndAHitInItsWindUpStands()
     {
         Level l = Play.Start(withSlime: false);
         Teleporter teleporter = Shooter<Teleporter>(l, "Teleporter", 3, 0, 5, 0);
@@ -176,6 +187,14 @@ public class EnemyTests
         Engine.Run(2.5f);
         Assert.NotNull(GameObject.Find("Appear VFX(Clone)"));
         Assert.True(Vector2.Distance(teleporter.transform.position, new Vector2(3, 0)) <= 2);
+
+        // A hit during the next wind-up stands: the volley is cut and the stun holds.
+        Engine.Run(1);
+        Assert.Equal(2, teleporter.GetComponent<Animator>().GetInteger("State"));
+        teleporter.GetHurt(10);
+        Engine.Run(2);
+        Assert.Equal(140, teleporter._currentHealth);
+        Assert.True(teleporter.isStunned);
     }
 
     [Fact]

@@ -84,6 +84,22 @@ public class PlayerTests
     }
 
     [Fact]
+    public void AComboSwingTurnedTheOtherWayHitsOnItsNewSide()
+    {
+        Level l = Play.Start();
+        l.slime.transform.position = new Vector3(20, 0, 0);
+        Play.Aim(new Vector3(3, 0, 0));
+        Play.Click();
+        Engine.Run(0.2f);
+        Play.Aim(new Vector3(-3, 0, 0));
+        l.slime.transform.position = new Vector3(-0.35f, 0, 0);
+        Play.Click();
+        Assert.True(l.player.GetComponent<Animator>().GetBool("Combo2"));
+        Engine.Run(0.1f);
+        Assert.Equal(100, l.slime.GetComponent<Entities>()._currentHealth);
+    }
+
+    [Fact]
     public void HudSetsTheCapsAndShowsHeartsAndManaBars()
     {
         Level l = Play.Start(withSlime: false);

@@ -61,10 +61,8 @@ public class WorldTests
     }
 
     [Fact]
-    public void InOrderPuzzleCompletesInOrderResetsOnAWrongPressAndOtherButtonsHideTheirTarget()
+    public void InOrderPuzzleCompletesInOrderResetsOnAWrongPressStartsAfreshWhenPlayedAgainAndOtherButtonsHideTheirTarget()
     {
-        InOrderPuzzle.buttonObjects.Clear();
-        InOrderPuzzle.firstCheck = InOrderPuzzle.secondCheck = InOrderPuzzle.thirdCheck = false;
         Level l = Play.Start(withSlime: false);
         l.AddPuzzle(0, 5);
         var steps = InOrderPuzzle.buttonObjects;
@@ -88,19 +86,36 @@ public class WorldTests
         StepOn(l, buttons[1]);
         Assert.True(CameraFollow.isPanning);
         Assert.True(steps[1].GetComponent<PanToObject>().isPanning);
+
+        // The level played again starts the puzzle afresh.
+        l = Play.Start(withSlime: false);
+        l.AddPuzzle(0, 5);
+        Assert.Equal(3, steps.Count);
+        Assert.False(InOrderPuzzle.firstCheck || InOrderPuzzle.secondCheck || InOrderPuzzle.thirdCheck);
+        StepOn(l, l.AddButton("Plate 0", 0, -3, steps[0]));
+        Assert.True(InOrderPuzzle.firstCheck);
+        Assert.False(steps[0].GetComponent<Collider2D>().enabled);
     }
 
     [Fact]
-    public void PitTakesAHeartAndPutsThePlayerBackWhereTheyStood()
+    public void ADashCrossesAPitButAWalkFallsInLosesAHeartAndIsPutBackWhereItStood()
     {
         Level l = Play.Start(withSlime: false);
-        Obstacle.playFallAnim = false;
-        GameObject pit = l.AddArea("Pit", null, 2, 0, 1, 1);
+        GameObject pit = l.AddArea("Pit", null, -0.6f, -3, 0.5f, 1);
         pit.AddComponent<Obstacle>().fallLayer = "Fall";
-        l.player.transform.position = new Vector3(-2, 0, 0);
-        Input.SetAxisRaw("Horizontal", 1);
+        // The dash's invulnerable part carries the player over the pit.
+        l.player.transform.position = new Vector3(-1.2f, -3, 0);
+        Play.Aim(new Vector3(3, -3, 0));
+        Play.Press(KeyCode.Space);
+        Engine.Run(1);
+        Assert.False(Obstacle.playFallAnim);
+        Assert.True(l.player.transform.position.x > 0);
+
+        // A walk straight down saves its positions as it goes.
+        l.player.transform.position = new Vector3(-0.6f, 3, 0);
+        Input.SetAxisRaw("Vertical", -1);
         for (int i = 0; i < 300 && !Obstacle.playFallAnim; i++) Engine.Step();
-        Input.SetAxisRaw("Horizontal", 0);
+        Input.SetAxisRaw("Vertical", 0);
         Animator anim = l.player.GetComponent<Animator>();
         Assert.Equal(1, anim.GetLayerWeight(2));
         Assert.Equal(0, anim.GetLayerWeight(0));
@@ -110,7 +125,7 @@ public class WorldTests
         Engine.Run(0.75f);
         Vector2 back = l.player.transform.position;
         Assert.True(back == l.movement.oldPositions[0] || back == l.movement.oldPositions[1]);
-        Assert.True(back.x < 1.2f);
+        Assert.All(l.movement.oldPositions, saved => Assert.InRange(saved.y, -2.1f, 0));
         Assert.Equal(1, anim.GetLayerWeight(0));
         Assert.False(l.movement.enabled);
         Engine.Run(0.8f);
