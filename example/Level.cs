@@ -81,7 +81,9 @@ public class Level
         upgradeOrb = Prefab("Upgrade Orb", "Mana");
         upgradeOrb.AddComponent<SpriteRenderer>();
         upgradeOrb.AddComponent<Rigidbody2D>();
-        upgradeOrb.AddComponent<CircleCollider2D>().isTrigger = true;
+        CircleCollider2D upgradeCollider = upgradeOrb.AddComponent<CircleCollider2D>();
+        upgradeCollider.isTrigger = true;
+        upgradeCollider.radius = 0.15f;
         heartDrop = Prefab("Heart Drop");
         heartDrop.AddComponent<SpriteRenderer>();
         heartDrop.AddComponent<CircleCollider2D>().isTrigger = true;
@@ -394,7 +396,7 @@ public class Level
     }
 
     // The boss arena: "Level 1 Boss" (hidden until the player walks through the entrance) with its orb,
-    // two stun lasers, its health bar, the arena's bottom wall and the music that the entrance switches.
+    // two stun lasers, its health bar, the arena's four walls and the music that the entrance switches.
     public Boss1 AddBoss()
     {
         boss = AddEnemy<Boss1>("Level 1 Boss", 0, 5);
@@ -453,6 +455,9 @@ public class Level
         bossEntrance.audioSource.Play();
         bossEntrance.bossMusic = Clip("Boss Music");
         AddWall("Arena Wall", "WorldBorders", 0, -6, 20, 1);
+        AddWall("Arena Wall", "WorldBorders", 0, 10, 20, 1);
+        AddWall("Arena Wall", "WorldBorders", -10, 2, 1, 17);
+        AddWall("Arena Wall", "WorldBorders", 10, 2, 1, 17);
         return boss;
     }
 
@@ -476,11 +481,12 @@ public class Level
         return grass;
     }
 
-    // The two upgrade orbs side by side: breaking one takes its upgrade and fades the other.
+    // The two upgrade orbs 2 units apart, beyond one swing's or slash's reach: breaking one takes its upgrade
+    // and fades the other.
     public (IncreaseMaxHealth health, IncreaseMaxMana mana) AddUpgrades(float x, float y)
     {
         IncreaseMaxHealth health = Breakable("Health Upgrade", x, y).AddComponent<IncreaseMaxHealth>();
-        IncreaseMaxMana mana = Breakable("Mana Upgrade", x + 1, y).AddComponent<IncreaseMaxMana>();
+        IncreaseMaxMana mana = Breakable("Mana Upgrade", x + 2, y).AddComponent<IncreaseMaxMana>();
         health.manaObject = mana.gameObject;
         health.orbDrops = upgradeOrb;
         mana.healthObject = health.gameObject;
@@ -522,8 +528,11 @@ public class Level
         menu.AddComponent<EnableCursor>();
         menu.SetActive(true);
         GameObject transition = Make("TransitionScreen 1");
-        transition.AddComponent<SpriteRenderer>();
-        transition.AddComponent<FadeToWhite>().enabled = false;
+        transition.AddComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
+        FadeToWhite fadeIn = transition.AddComponent<FadeToWhite>();
+        fadeIn.alphaValue = 0;
+        fadeIn.rateOverTime = -0.5f;
+        fadeIn.enabled = false;
         return controller;
     }
 }

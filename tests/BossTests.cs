@@ -37,7 +37,7 @@ public class BossTests
     }
 
     [Fact]
-    public void BossIdlesMovesInsideItsAreaShootsAndChargesIntoAWall()
+    public void BossIdlesMovesInsideItsAreaAndShoots()
     {
         Level l = Arena(Boss1.BehaviourState.Idle);
         Assert.Equal(0, State(l));
@@ -62,14 +62,19 @@ public class BossTests
         Assert.InRange(Play.Count("Bullet(Clone)"), 8, 16);
         Engine.Run(0.5f);
         Assert.Equal(Boss1.BehaviourState.Idle, l.boss.currentState);
+    }
 
-        l = Arena(Boss1.BehaviourState.WindUp);
+    [Fact]
+    public void BossWindsUpAndChargesTowardAPlayerToTheSideUntilTheArenaWall()
+    {
+        Level l = Arena(Boss1.BehaviourState.WindUp);
         Assert.Equal(2, State(l));
+        l.player.transform.position = new Vector3(7, 8, 0);
         Engine.Run(1.1f);
         Assert.True(l.boss.isCharging);
         Assert.Equal(6, State(l));
         for (int i = 0; i < 300 && l.boss.isCharging; i++) Engine.Step();
-        Assert.InRange(l.boss.transform.position.y, -6, -4.5f);
+        Assert.InRange(l.boss.transform.position.x, 8.5f, 9.5f);
         Assert.Equal(4, State(l));
         Assert.True(l.cameraShake.ultimateShakeNow);
         Engine.Run(0.3f);

@@ -18,7 +18,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void MainMenuPagesCreditsPlayAndExit()
+    public void MainMenuPagesCreditsPlayWithoutDelayAndExit()
     {
         MainMenuController menu = MainMenu();
         Assert.True(Cursor.visible);
@@ -45,15 +45,6 @@ public class MenuTests
         Assert.False(menu.creditsScreen.activeSelf);
         Assert.True(menu.mainMenuScreen.activeSelf);
 
-        GameObject transition = GameObject.Find("TransitionScreen 1");
-        menu.ChangeSceneButton("Level 1");
-        Assert.True(transition.GetComponent<FadeToWhite>().enabled);
-        Engine.Run(2.9f);
-        Assert.True(transition == null);
-        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
-        Engine.Run(0.2f);
-        Assert.Equal("Level 1", SceneManager.GetActiveScene().name);
-
         menu = MainMenu();
         menu.ChangeSceneButtonNoDelay("Level 1");
         Engine.Run(0.05f);
@@ -62,6 +53,24 @@ public class MenuTests
         menu = MainMenu();
         menu.ExitAppButton();
         Assert.Equal(0, Engine.Run(1));
+    }
+
+    [Fact]
+    public void PlayFadesTheTransitionInThenLoadsTheLevel()
+    {
+        MainMenuController menu = MainMenu();
+        SpriteRenderer transition = GameObject.Find("TransitionScreen 1").GetComponent<SpriteRenderer>();
+        Engine.Run(1);
+        Assert.Equal(0, transition.color.a);
+        menu.ChangeSceneButton("Level 1");
+        Assert.False(menu.mainMenuScreen.activeSelf);
+        Engine.Run(1);
+        Assert.InRange(transition.color.a, 0.3f, 0.7f);
+        Engine.Run(1.9f);
+        Assert.True(transition.color.a >= 1);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Engine.Run(0.2f);
+        Assert.Equal("Level 1", SceneManager.GetActiveScene().name);
     }
 
     [Fact]

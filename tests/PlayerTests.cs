@@ -348,23 +348,26 @@ public class PlayerTests
     }
 
     [Fact]
-    public void UpgradeOrbsRaiseTheCapsAndFadeTheirTwin()
+    public void OneSwingTakesOneUpgradeThatRaisesItsCapThrowsItsPiecesAndFadesItsTwin()
     {
         Level l = Play.Start(withSlime: false);
-        var (health, mana) = l.AddUpgrades(3, 3);
-        Engine.Step();
+        var (health, mana) = l.AddUpgrades(-0.5f, 0.8f);
         l.stats.health = 4;
-        l.attack.GrassDestroy(health.gameObject);
+        Play.Aim(new Vector3(0, 3, 0));
+        Play.Click();
+        Engine.Run(0.05f);
+        Assert.Equal(5, Play.Count("Upgrade Orb(Clone)"));
         Assert.Equal(7, Rules.MAX_PLAYER_HEALTH);
+        Assert.Equal(100, Rules.MAX_PLAYER_MANA);
         Assert.Equal(5, l.stats.health);
         Assert.Equal(7, l.hud.heartsBGList.Count);
-        Assert.Equal(5, Play.Count("Upgrade Orb(Clone)"));
         Assert.NotNull(mana.GetComponent<FadeToWhite>());
 
         l = Play.Start(withSlime: false);
-        (health, mana) = l.AddUpgrades(3, 3);
-        Engine.Step();
-        l.attack.GrassDestroy(mana.gameObject);
+        (health, mana) = l.AddUpgrades(-2.5f, 0.8f);
+        Play.Aim(new Vector3(0, 3, 0));
+        Play.Click();
+        Engine.Run(0.1f);
         Assert.Equal(150, Rules.MAX_PLAYER_MANA);
         Assert.Equal(3, l.hud.manaBarList.Count);
         Assert.NotNull(health.GetComponent<FadeToWhite>());
