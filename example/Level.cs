@@ -66,24 +66,14 @@ public class Level
         hitEffect = Prefab("Hit Effect");
         hitEffect.AddComponent<SpriteRenderer>();
         hitEffect.AddComponent<FadeToWhite>();
-        manaOrb = Prefab("Mana Orb", "Mana");
-        manaOrb.AddComponent<SpriteRenderer>();
-        manaOrb.AddComponent<Rigidbody2D>();
-        CircleCollider2D orbCollider = manaOrb.AddComponent<CircleCollider2D>();
-        orbCollider.isTrigger = true;
-        orbCollider.radius = 0.15f;
+        manaOrb = Orb("Mana Orb");
         manaOrb.AddComponent<ManaOrb>().timer = 0.6f;
         bullet = Prefab("Bullet");
         bullet.AddComponent<SpriteRenderer>();
         bullet.AddComponent<Rigidbody2D>();
         bullet.AddComponent<CircleCollider2D>().radius = 0.1f;
         bullet.AddComponent<BulletAI>();
-        upgradeOrb = Prefab("Upgrade Orb", "Mana");
-        upgradeOrb.AddComponent<SpriteRenderer>();
-        upgradeOrb.AddComponent<Rigidbody2D>();
-        CircleCollider2D upgradeCollider = upgradeOrb.AddComponent<CircleCollider2D>();
-        upgradeCollider.isTrigger = true;
-        upgradeCollider.radius = 0.15f;
+        upgradeOrb = Orb("Upgrade Orb");
         heartDrop = Prefab("Heart Drop");
         heartDrop.AddComponent<SpriteRenderer>();
         heartDrop.AddComponent<CircleCollider2D>().isTrigger = true;
@@ -99,6 +89,18 @@ public class Level
         smallSlash = Slash("Small Slash", 0.5f);
         mediumSlash = Slash("Medium Slash", 0.8f);
         bigSlash = Slash("Big Slash", 1.2f);
+    }
+
+    // A small "Mana" orb that flies and is picked up on touch: the mana orb and the upgrade pieces.
+    GameObject Orb(string name)
+    {
+        GameObject orb = Prefab(name, "Mana");
+        orb.AddComponent<SpriteRenderer>();
+        orb.AddComponent<Rigidbody2D>();
+        CircleCollider2D collider = orb.AddComponent<CircleCollider2D>();
+        collider.isTrigger = true;
+        collider.radius = 0.15f;
+        return orb;
     }
 
     GameObject Slash(string name, float size)
