@@ -277,6 +277,8 @@ public class Attack : MovementNAnimation
     // If destoryable object was detected
     public void GrassDestroy(GameObject coll)
     {
+        // Off at once, so a swing or slash still touching it breaks the object only once.
+        coll.GetComponent<Collider2D>().enabled = false;
         if (coll.GetComponent<IncreaseMaxHealth>() != null)
         {
             // Disabling the object and then increasing health

@@ -387,7 +387,7 @@ public class Boss1 : BulletPatterns
     }
     /// <summary>
     /// Repeats the enter logic every step while in contact, so a charge that starts against a wall
-    /// stops at once.
+    /// stops at once; a charge already stopped is not stopped again.
     /// </summary>
     void OnCollisionStay2D(Collision2D collision)
     {
@@ -397,7 +397,7 @@ public class Boss1 : BulletPatterns
             {
                 newPos = transform.position;
             }
-            else if (currentState == BehaviourState.Charging)
+            else if (currentState == BehaviourState.Charging && isCharging)
             {
                 AudioSource.PlayClipAtPoint(soundsLists.knock, transform.position);
                 animator.SetInteger("State", 4);

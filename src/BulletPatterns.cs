@@ -46,9 +46,9 @@ public class BulletPatterns : Entities
     public IEnumerator DirectedSpreadShot(GameObject projectile, Transform spawnPointTrans, int numberOfBullets, float firingAngle)
     {
         // Example: 90 degrees and 6 bullets give a 15 degree step. The spawn point is first turned
-        // +45 degrees, then turned 15 degrees back before each shot.
+        // +52.5 degrees, then turned 15 degrees back before each shot, so the fan is centred.
         float angleStep = firingAngle / numberOfBullets;
-        float angle = spawnPointTrans.eulerAngles.z + firingAngle / 2;
+        float angle = spawnPointTrans.eulerAngles.z + (firingAngle + angleStep) / 2;
         // This leaves spawnPointTrans rotated to the last bullet's angle. Callers aim it again
         // (AimPerson) before each volley.
         spawnPointTrans.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
@@ -74,8 +74,8 @@ public class BulletPatterns : Entities
             {
                 if (isStunned) break;
                 float angleStep = firingAngle / numberOfBullets;
-                // Uses the quaternion's z component, not an angle in degrees, as the base angle.
-                float angle = spawnPointTrans.rotation.z + angleStep * i;
+                // Each bullet turns the spawn point one more step, so the volley starts from its aim.
+                float angle = spawnPointTrans.eulerAngles.z + angleStep;
                 Quaternion rotation = Quaternion.AngleAxis(angle, Vector3.forward);
                 spawnPointTrans.rotation = rotation;
                 GameObject bullet = Instantiate(projectile, spawnPointTrans.position, spawnPointTrans.rotation);

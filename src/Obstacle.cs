@@ -12,6 +12,7 @@ public class Obstacle : MonoBehaviour
     Animator playerAnim;
     MovementNAnimation movementScript;
     public static bool playFallAnim;
+    bool isFalling;
     BoxCollider2D boxCollider;
 
     public string fallLayer;
@@ -29,7 +30,7 @@ public class Obstacle : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Every Obstacle moves the player down while the shared static fall flag is set.
+        // Only the Obstacle the player fell into moves the player down.
         ShrinkPlayer();
     }
 
@@ -52,7 +53,7 @@ public class Obstacle : MonoBehaviour
 
     IEnumerator FallAnimation() {
         EnableAnimations(false);
-        playFallAnim = true;
+        playFallAnim = isFalling = true;
         // Animator layer 0 is the normal layer and layer 2 the fall layer; the weights are swapped
         // back after the fall.
         playerAnim.SetLayerWeight(0, 0);
@@ -65,7 +66,7 @@ public class Obstacle : MonoBehaviour
         yield return new WaitForSeconds(0.7f);
         playerAnim.SetLayerWeight(0, 1);
         playerAnim.SetLayerWeight(2, 0);
-        playFallAnim = false;
+        playFallAnim = isFalling = false;
         // Random.Range with ints excludes the max, so the index is 0 or 1 and oldPositions needs
         // at least two entries.
         int randomNum = Random.Range(0, 2);
@@ -85,7 +86,7 @@ public class Obstacle : MonoBehaviour
         Vector2 shrinkVector = new Vector2(player.transform.position.x, 
         player.transform.position.y - shrinkRate * Time.deltaTime);
 
-        if (playFallAnim) {
+        if (isFalling) {
             player.transform.position = shrinkVector;
         }
     }

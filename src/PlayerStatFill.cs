@@ -141,9 +141,10 @@ public class PlayerStatFill : MonoBehaviour
         manaFill = (int) chargeBarValue % manaPerBar;
 
         
-        // At full charge the index is clamped to the last bar so its fill can be drawn.
+        // At full charge the index is clamped to the last bar, which is drawn full.
         if (manaBarIndex == manaBarList.Count) {
             manaBarIndex = manaBarList.Count - 1;
+            manaFill = manaPerBar;
         }
 
         manaBarCharge = manaBarList[manaBarIndex].transform.Find("Charging Bar").gameObject;

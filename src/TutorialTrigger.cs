@@ -37,10 +37,11 @@ public class TutorialTrigger : MonoBehaviour
 
     // Update is called once per frame.
     void Update() {
-        // Runs every frame once the slime is inactive, so the activations below repeat each frame
-        // and must stay idempotent.
+        // Runs every frame once the slime is inactive; the first stage is shown only until the
+        // second stage has hidden it.
         if (!slime.activeSelf)
         {
+            if (!completedTask)
             foreach (GameObject go in objectsToActivate) {
                 go.SetActive(true);
                if (triggerEvent.GetComponent<PopUpWords>() != null) {

@@ -152,10 +152,14 @@ public class EnemyTests
         shooter.numberOfBullets = 6;
         shooter.shadow = Level.Make("Shadow", shooter.transform);
         shooter.shadow.AddComponent<SpriteRenderer>();
+        // The circle starts from the spawn point's turn: 30 degrees and 60 degree steps give one
+        // bullet straight left.
+        shooter.spawnPoint.transform.rotation = Quaternion.AngleAxis(30, Vector3.forward);
         shooter.gameObject.SetActive(true);
         Engine.Run(1.5f);
         var bullets = Play.All("Bullet(Clone)");
         Assert.Equal(6, bullets.Count);
+        Assert.Contains(bullets, b => Vector2.Distance(b.GetComponent<Rigidbody2D>().velocity.normalized, new Vector2(-1, 0)) < 0.01f);
         Assert.Contains(bullets, b => b.GetComponent<Rigidbody2D>().velocity.x > 0.1f);
         Assert.Contains(bullets, b => b.GetComponent<Rigidbody2D>().velocity.x < -0.1f);
 

@@ -182,6 +182,7 @@ public class WorldTests
         GameObject flower = Level.Make("RapidShooter");
         GameObject firstObjects = Level.Make("Instructions 2");
         firstObjects.SetActive(false);
+        Enemy shown = l.AddEnemy<Enemy>("BasicShooter", 5, 20);
         GameObject nextArea = Level.Make("Next Area", null, null, 0, 3);
         nextArea.SetActive(false);
         GameObject fallingArea = Level.Make("Falling Area");
@@ -190,7 +191,7 @@ public class WorldTests
         tutorial.slime = l.slime;
         tutorial.flower = flower;
         tutorial.fallingArea = fallingArea;
-        tutorial.objectsToActivate = new[] { firstObjects };
+        tutorial.objectsToActivate = new[] { firstObjects, shown.gameObject };
         tutorial.objectsToActivate2 = nextArea;
         tutorial.manaOrbs = l.manaOrb;
         tutorial.dashText = l.Prefab("Dash");
@@ -211,6 +212,10 @@ public class WorldTests
         Assert.True(nextArea.activeSelf);
         Assert.False(fallingArea.activeSelf || firstObjects.activeSelf);
         Assert.Equal(1, Play.Count("Dash(Clone)"));
+        // The first stage stays hidden: it is not woken again, which would refill this health.
+        shown._currentHealth = 1;
+        Engine.Step();
+        Assert.Equal(1, shown._currentHealth);
         Vector3 view = new Vector3(0, 4.5f, -10);
         for (int i = 0; i < 600 && l.mainCamera.transform.position != view; i++) Engine.Step();
         Assert.True(l.mainCamera.transform.position == view);
