@@ -17,13 +17,13 @@ public class Enemy : BulletPatterns
     {
         // Wanders toward the player only while out of range and not in the middle of an attack.
         if (_distance > shotRange && isNextEnter)
-            wanderer.Move(_movementSpeed, _distance, _playeTransform.position, shotRange);
+            wanderer.Move(_movementSpeed, _distance, _playerTransform.position, shotRange);
     }
 
     void Update()
     {
         ResetSliding();
-        _distance = Vector2.Distance(transform.position, _playeTransform.position);
+        _distance = Vector2.Distance(transform.position, _playerTransform.position);
         if (!isStunned)
         {
             if (isNextEnter && _distance < shotRange)
@@ -64,7 +64,7 @@ public class Enemy : BulletPatterns
         {
             isNextEnter = false;
 
-            UpdateAnimation(_playeTransform.position);
+            UpdateAnimation(_playerTransform.position);
             yield return new WaitForSeconds(shootInterval);
             if (animator.GetInteger("State") != 5 && animator.GetInteger("State") != 4)
                 animator.SetInteger("State", 2);

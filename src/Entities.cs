@@ -43,7 +43,7 @@ public class Entities : MonoBehaviour
     //Player Targetting
     protected Vector2 directionToShoot;
     protected GameObject _player;
-    protected Transform _playeTransform;
+    protected Transform _playerTransform;
 
     protected float _distance;
     private bool canHurt = true; //Prevents multiple damage instances to the enemy
@@ -73,7 +73,7 @@ public class Entities : MonoBehaviour
         // Set again in OnEnable, so health also refills whenever a pooled enemy is reactivated.
         _currentHealth = _maxHealth;
         _player = GameObject.Find("Player");
-        _playeTransform = GameObject.Find("Player").transform;
+        _playerTransform = GameObject.Find("Player").transform;
     }
     #endregion //Mono Behaviour Methods
 
@@ -161,7 +161,7 @@ public class Entities : MonoBehaviour
     public void AimPerson(float additionalAngle)
     {
         // The vector is flattened to 2D, so the z difference is dropped before the angle is taken.
-        directionToShoot = _playeTransform.position - transform.position;
+        directionToShoot = _playerTransform.position - transform.position;
         float angle = Mathf.Atan2(directionToShoot.y, directionToShoot.x) * Mathf.Rad2Deg;
 
         spawnPoint.transform.rotation = Quaternion.AngleAxis(angle + additionalAngle, Vector3.forward);
@@ -235,7 +235,7 @@ public class Entities : MonoBehaviour
                 Instantiate(attackVFX, transform.position, Quaternion.identity);
                 Instantiate(attackVFX2, transform.position, Quaternion.identity);
                 // Ordinary enemies are pushed away from the player; the boss branch never is.
-                StartCoroutine(KnockBack(_playeTransform)); //Knock back against player position
+                StartCoroutine(KnockBack(_playerTransform)); //Knock back against player position
 
                 if (_currentHealth <= 0)
                 {

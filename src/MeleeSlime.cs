@@ -16,11 +16,11 @@ public class MeleeSlime : Entities
     void Update()
     {
         ResetSliding();
-        _distance = Vector2.Distance(transform.position, _playeTransform.position);
+        _distance = Vector2.Distance(transform.position, _playerTransform.position);
         if (!isStunned)
         {
 
-            UpdateAnimation(_playeTransform.position, offSetValue);
+            UpdateAnimation(_playerTransform.position, offSetValue);
             moveTowards.Move(_movementSpeed, _distance, _player.transform.position, 0);
         }
         else

@@ -25,7 +25,7 @@ public class SpreadShooter : BulletPatterns
     void Update()
     {
         ResetSliding();
-        _distance = Vector2.Distance(transform.position, _playeTransform.position);
+        _distance = Vector2.Distance(transform.position, _playerTransform.position);
 
         if (isStunned)
         {
@@ -53,8 +53,8 @@ public class SpreadShooter : BulletPatterns
             {
                 animator.SetInteger("State", 1);
             }
-            UpdateAnimation(_playeTransform.position, offSetValue, false, false);
-            moveTowards.Move(_movementSpeed, _distance, _playeTransform.position, shotRange);
+            UpdateAnimation(_playerTransform.position, offSetValue, false, false);
+            moveTowards.Move(_movementSpeed, _distance, _playerTransform.position, shotRange);
         }
 
     }
@@ -67,7 +67,7 @@ public class SpreadShooter : BulletPatterns
             if (animator.GetInteger("State") != 5 && animator.GetInteger("State") != 4)
             {
                 animator.SetInteger("State", 0);
-                UpdateAnimation(_playeTransform.position, offSetValue, false, false);
+                UpdateAnimation(_playerTransform.position, offSetValue, false, false);
             }
             // The wait is shootInterval minus 0.4 s; an interval below 0.4 gives a negative wait,
             // which ends on the next frame.

@@ -29,7 +29,7 @@ public class Teleporter : BulletPatterns
     }
     private void Update()
     {
-        _distance = Vector2.Distance(transform.position, _playeTransform.position);
+        _distance = Vector2.Distance(transform.position, _playerTransform.position);
         ResetSliding();
 
         if (!isStunned)
@@ -70,7 +70,7 @@ public class Teleporter : BulletPatterns
           
             isTeleport = true;
             yield return new WaitForSeconds(1f);
-            UpdateAnimation(_playeTransform.position, Vector2.zero, false, false);
+            UpdateAnimation(_playerTransform.position, Vector2.zero, false, false);
             animator.SetInteger("State", 2);
             yield return new WaitForSeconds(Random.Range(1.5f,2.2f));
 

@@ -16,7 +16,7 @@ public class Turret : BulletPatterns
     //Basic Shoot for now
     void Update()
     {
-        _distance = Vector2.Distance(transform.position, _playeTransform.position);
+        _distance = Vector2.Distance(transform.position, _playerTransform.position);
     
         if (_distance < shotRange)
         {
