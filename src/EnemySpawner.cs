@@ -66,7 +66,7 @@ public class EnemySpawner : MonoBehaviour
     /// </summary>
     public void SpawnAllEnemies()
     {
-        int count = 0;
+        int roomIndex = 0;
         foreach (List<GameObject> enemies in LargeList)
         {
             // The bound is fixed as clones are added, since Count grows by one each pass. With 3
@@ -74,16 +74,16 @@ public class EnemySpawner : MonoBehaviour
             // give exactly one clone per original item.
             for (int i = 0; i < enemies.Count - enemies.Count /2; i++)
             {
-                xPos = Random.Range(roomList[count].xRange.x, roomList[count].xRange.y);
-                yPos = Random.Range(roomList[count].yRange.x, roomList[count].yRange.y);
+                xPos = Random.Range(roomList[roomIndex].xRange.x, roomList[roomIndex].xRange.y);
+                yPos = Random.Range(roomList[roomIndex].yRange.x, roomList[roomIndex].yRange.y);
                 Vector2 pos = new Vector2(xPos, yPos);
-                GameObject spawnedEnemies = Instantiate(enemies[i].gameObject, pos, Quaternion.identity);
+                GameObject spawnedEnemy = Instantiate(enemies[i].gameObject, pos, Quaternion.identity);
                 // Clones start inactive and are only shown by EnterRoom.
-                spawnedEnemies.SetActive(false);
-                enemies.Add(spawnedEnemies);
+                spawnedEnemy.SetActive(false);
+                enemies.Add(spawnedEnemy);
             }
 
-            count++;
+            roomIndex++;
         }
     }
 
@@ -92,14 +92,14 @@ public class EnemySpawner : MonoBehaviour
     //Spawn a specific room, called when trigger enter
     public void EnterRoom()
     {
-        int count = 0;
+        int roomIndex = 0;
         foreach (List<GameObject> enemies in LargeList)
         {
             // Starts at the midpoint so only clones are touched, provided SpawnAllEnemies has
             // doubled the list first.
             for (int i = enemies.Count / 2; i < enemies.Count; i++)
             {
-                if (count + 1 == roomNumber)
+                if (roomIndex + 1 == roomNumber)
                 {
                     // A disabled sprite marks an enemy that died (Death turns it off), so dead
                     // enemies stay hidden on re-entry.
@@ -115,7 +115,7 @@ public class EnemySpawner : MonoBehaviour
                 }
             }
 
-            count++;
+            roomIndex++;
         }
     }
 

@@ -645,11 +645,11 @@ public class MovementNAnimation : MonoBehaviour
         gameObject.GetComponent<SpriteRenderer>().sortingLayerName = "Player";
 
         // Getting all the scripts on the player
-        var methods = gameObject.GetComponents<MonoBehaviour>();
+        var scripts = gameObject.GetComponents<MonoBehaviour>();
         // Re-enables every component on the player, including any that were disabled on purpose.
-        foreach (MonoBehaviour x in methods)
+        foreach (MonoBehaviour script in scripts)
         {
-            x.enabled = true;
+            script.enabled = true;
         }
 
         // Destroy the animation once its done

@@ -10,7 +10,7 @@ public class PauseMenuController : MainMenuController
     public GameObject gameOverScreen;
     
     [Header("Other Variables")]
-    private MovementNAnimation playerAnim;
+    private MovementNAnimation movementScript;
     public static bool isPaused;
     
     /// <summary>
@@ -19,7 +19,7 @@ public class PauseMenuController : MainMenuController
     /// </summary>
     protected override void Awake() {
         sfxSource = GetComponent<AudioSource>();
-        playerAnim = GameObject.Find("Player").GetComponent<MovementNAnimation>();
+        movementScript = GameObject.Find("Player").GetComponent<MovementNAnimation>();
         currentScreen = playerUIScreen;
         nextScreen = playerUIScreen;
     }
@@ -44,7 +44,7 @@ public class PauseMenuController : MainMenuController
             playerUIScreen.SetActive(false);
             isPaused = true;
             Time.timeScale = 0f;
-            playerAnim.enabled = false;
+            movementScript.enabled = false;
             pauseScreen.SetActive(true);
             nextScreen = pauseScreen;
             return;
@@ -66,7 +66,7 @@ public class PauseMenuController : MainMenuController
             nextScreen = playerUIScreen;
             isPaused = false;
             Time.timeScale = 1f;
-            playerAnim.enabled = true;  
+            movementScript.enabled = true;  
             return;
         }    
     }

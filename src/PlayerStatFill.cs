@@ -27,7 +27,7 @@ public class PlayerStatFill : MonoBehaviour
     GameObject manaBarCharge;
     int manaBarIndex;
     int manaFill;
-    float chargeBarFloat;
+    float maxChargeValue;
     [HideInInspector]
     public float chargeBarValue;
 
@@ -134,7 +134,7 @@ public class PlayerStatFill : MonoBehaviour
     }
 
     public void ChargingSpecial(int mana) {
-        chargeBarFloat = Rules.MAX_PLAYER_MANA;
+        maxChargeValue = Rules.MAX_PLAYER_MANA;
         // Charge position is in mana units; bar index and fill follow the same division as the
         // mana display.
         manaBarIndex = (int) chargeBarValue / manaPerBar;
@@ -176,7 +176,7 @@ public class PlayerStatFill : MonoBehaviour
         } 
 
         // The last bar is marked full only when the charge has reached the maximum.
-        if (manaBarIndex == manaBarList.Count -1 && chargeBarValue == chargeBarFloat) {
+        if (manaBarIndex == manaBarList.Count -1 && chargeBarValue == maxChargeValue) {
             manaBarFull = manaBarList[manaBarIndex].transform.Find("Mana Bar Full").gameObject;
             if (!manaBarFull.activeSelf) {
                 manaBarFull.SetActive(true);
@@ -192,7 +192,7 @@ public class PlayerStatFill : MonoBehaviour
             return;
         } else {
             // Charge grows by 20 mana per second toward the maximum.
-            chargeBarValue = Mathf.MoveTowards(chargeBarValue, chargeBarFloat, 20f * Time.deltaTime);
+            chargeBarValue = Mathf.MoveTowards(chargeBarValue, maxChargeValue, 20f * Time.deltaTime);
         }
 
         

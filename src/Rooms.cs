@@ -10,10 +10,10 @@ public class Rooms
     public Vector2 xRange = Vector2.zero; // Stores the rooms X range
     public Vector2 yRange = Vector2.zero; // Stores the rooms Y range for XP spreading
 
-    public Rooms(Vector2 XRange, Vector2 YRange, bool HazEntered) // Constructor
+    public Rooms(Vector2 XRange, Vector2 YRange, bool hasEntered) // Constructor
     {
         xRange = XRange;
         yRange = YRange;
-        HasEntered = HazEntered;
+        HasEntered = hasEntered;
     }
 }

@@ -11,7 +11,7 @@ public class TutorialTrigger : MonoBehaviour
     public GameObject objectsToActivate2;
     public GameObject manaOrbs;
     bool giveMana;
-    PlayerStats curretMana;
+    PlayerStats playerStats;
     GameObject player;
     bool completedTask;
 
@@ -30,7 +30,7 @@ public class TutorialTrigger : MonoBehaviour
     void Start() {
         // This and the next line both resolve the object tagged Player; a Player without
         // PlayerStats fails here.
-        curretMana = GameObject.FindWithTag("Player").GetComponent<PlayerStats>();
+        playerStats = GameObject.FindWithTag("Player").GetComponent<PlayerStats>();
         player = GameObject.FindGameObjectWithTag("Player");
         cameraFollow =Camera.main.GetComponent<CameraFollow>();
     }
@@ -81,7 +81,7 @@ public class TutorialTrigger : MonoBehaviour
         
         // Starts a coroutine every frame while mana stays at 1 or less; the giveMana flag inside
         // keeps orbs to one batch per 2.9 seconds.
-        if (curretMana.mana <= 1 && flower.activeSelf && !slime.activeSelf) {
+        if (playerStats.mana <= 1 && flower.activeSelf && !slime.activeSelf) {
             StartCoroutine(GiveMana());
         }
 
