@@ -275,34 +275,34 @@ public class Attack : MovementNAnimation
     }
 
     // If destoryable object was detected
-    public void GrassDestroy(GameObject coll)
+    public void GrassDestroy(GameObject destructible)
     {
         // Off at once, so a swing or slash still touching it breaks the object only once.
-        coll.GetComponent<Collider2D>().enabled = false;
-        if (coll.GetComponent<IncreaseMaxHealth>() != null)
+        destructible.GetComponent<Collider2D>().enabled = false;
+        if (destructible.GetComponent<IncreaseMaxHealth>() != null)
         {
             // Disabling the object and then increasing health
-            coll.GetComponent<Collider2D>().enabled = false;
-            coll.GetComponent<IncreaseMaxHealth>().UpgradeHealth();
+            destructible.GetComponent<Collider2D>().enabled = false;
+            destructible.GetComponent<IncreaseMaxHealth>().UpgradeHealth();
         }
 
-        if (coll.GetComponent<IncreaseMaxMana>() != null)
+        if (destructible.GetComponent<IncreaseMaxMana>() != null)
         {
             // Disabling the object and then increasing max mana
-            coll.GetComponent<Collider2D>().enabled = false;
-            coll.GetComponent<IncreaseMaxMana>().UpgradeMana();
+            destructible.GetComponent<Collider2D>().enabled = false;
+            destructible.GetComponent<IncreaseMaxMana>().UpgradeMana();
         }
 
         // Call animation to make the object break
-        coll.gameObject.GetComponent<Animator>().enabled = true;
+        destructible.GetComponent<Animator>().enabled = true;
 
         // Destory the Object afte delay
-        Destroy(coll.gameObject, 0.6f);
+        Destroy(destructible, 0.6f);
 
         // Drop XP
-        if (coll.gameObject.GetComponent<DropItem>() != null)
+        if (destructible.GetComponent<DropItem>() != null)
         {
-            coll.gameObject.GetComponent<DropItem>().enabled = true;
+            destructible.GetComponent<DropItem>().enabled = true;
         }
 
         // Play Sound

@@ -37,12 +37,12 @@ public class MultiObjectCheck : MonoBehaviour
                 gameObject.GetComponent<Boss1>().nextState = Boss1.BehaviourState.Stunned;
                 gameObject.GetComponent<Boss1>().StopAllCoroutines();
 
-                foreach (GameObject attack in targetObjectArray)
+                foreach (GameObject stunPillar in targetObjectArray)
                 {
                     // StunCollider turns its own collider off after reporting; it is turned back
                     // on here for the next round.
-                    attack.GetComponent<Collider2D>().enabled = true;
-                    attack.GetComponent<StunCollider>().EnableLaser();
+                    stunPillar.GetComponent<Collider2D>().enabled = true;
+                    stunPillar.GetComponent<StunCollider>().EnableLaser();
                 }
 
                 cameraShake.UltimateShake();

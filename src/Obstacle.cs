@@ -91,10 +91,10 @@ public class Obstacle : MonoBehaviour
         }
     }
 
-    void EnableAnimations(bool result) {
-        playerAnim.SetBool("isWalking", result);
-        playerAnim.SetBool("isAttacking", result);
-        playerAnim.SetBool("isTeleport", result);
-        movementScript.enabled = result;
+    void EnableAnimations(bool isEnabled) {
+        playerAnim.SetBool("isWalking", isEnabled);
+        playerAnim.SetBool("isAttacking", isEnabled);
+        playerAnim.SetBool("isTeleport", isEnabled);
+        movementScript.enabled = isEnabled;
     }
 }

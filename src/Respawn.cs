@@ -28,7 +28,7 @@ public class Respawn : MonoBehaviour
     {
         if (deadEnemies.Count != 0)
         {
-            StartCoroutine(Delay());  
+            StartCoroutine(ReviveNext());  
         }
     }
 
@@ -36,7 +36,7 @@ public class Respawn : MonoBehaviour
     /// Revives one enemy per pass. startReviveProcess gates it, so the coroutine that Update starts
     /// every frame exits at once while a revive is pending.
     /// </summary>
-    IEnumerator Delay()
+    IEnumerator ReviveNext()
     {
         if (startReviveProcess)
         {

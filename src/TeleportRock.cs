@@ -61,7 +61,7 @@ public class TeleportRock : MonoBehaviour
             {
                 StartCoroutine(Teleport());
                 // Turns on respawning on the GameManager.
-                EnableThings();
+                EnableRespawn();
             }
         }
     }
@@ -98,7 +98,7 @@ public class TeleportRock : MonoBehaviour
         player.GetComponent<MovementNAnimation>().isUpdatePos = true;
     }
 
-    void EnableThings()
+    void EnableRespawn()
     {
         gameManager.GetComponent<Respawn>().enabled = true;
     }
