@@ -413,7 +413,7 @@ public class Attack : MovementNAnimation
         anim.SetFloat("MouseY", CursorFollow.offSetPos.y);
 
         // Instantiating the clone of the slash
-        GameObject instance = Instantiate(slashSize, transform.position, RotationForSlash.transform.rotation);
+        GameObject instance = Instantiate(slashSize, transform.position, RotationForSlash.rotation);
 
         // The slash is pushed once toward the crosshair with a fixed force of 500. Its speed then
         // depends on the prefab's mass and drag.

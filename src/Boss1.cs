@@ -250,12 +250,12 @@ public class Boss1 : BulletPatterns
         SpawnAndDespawnOrb(true);
         yield return new WaitForSeconds(stunTime);
         isBossStunned = false;
-        orb.gameObject.GetComponent<Animator>().SetBool("BossShooting", true);
+        orb.GetComponent<Animator>().SetBool("BossShooting", true);
         yield return new WaitForSeconds(1.3f);
         AimPerson(0f);
         // A full ring of 24 bullets from the orb, spaced 15 degrees apart.
         StartCoroutine(DirectedSpreadShot(bullet, orb.transform, 24, 360));
-        orb.gameObject.GetComponent<Animator>().SetBool("BossShooting", false);
+        orb.GetComponent<Animator>().SetBool("BossShooting", false);
         animator.SetInteger("State", 6);
         yield return new WaitForSeconds(0.7f);
         SpawnAndDespawnOrb(false);

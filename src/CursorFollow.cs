@@ -27,7 +27,7 @@ public class CursorFollow : MonoBehaviour
     void Update()
     {
         // Mouse position is just where the mouse is on the screen
-        mousePos = Camera.main.ScreenToWorldPoint(UnityEngine.Input.mousePosition);
+        mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
         // Cross hair moves towards the mouse position with a smooth
         // (Increase 1 to make it faster towards mouse position and vice versa)

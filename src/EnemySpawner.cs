@@ -77,7 +77,7 @@ public class EnemySpawner : MonoBehaviour
                 xPos = Random.Range(roomList[roomIndex].xRange.x, roomList[roomIndex].xRange.y);
                 yPos = Random.Range(roomList[roomIndex].yRange.x, roomList[roomIndex].yRange.y);
                 Vector2 pos = new Vector2(xPos, yPos);
-                GameObject spawnedEnemy = Instantiate(enemies[i].gameObject, pos, Quaternion.identity);
+                GameObject spawnedEnemy = Instantiate(enemies[i], pos, Quaternion.identity);
                 // Clones start inactive and are only shown by EnterRoom.
                 spawnedEnemy.SetActive(false);
                 enemies.Add(spawnedEnemy);
@@ -105,13 +105,13 @@ public class EnemySpawner : MonoBehaviour
                     // enemies stay hidden on re-entry.
                     if (enemies[i].GetComponent<SpriteRenderer>().enabled)
                     {
-                        enemies[i].gameObject.SetActive(true);
+                        enemies[i].SetActive(true);
                     }
                 }
                 else
                 {
                     // Enemies in every other room are hidden, including living ones.
-                    enemies[i].gameObject.SetActive(false);
+                    enemies[i].SetActive(false);
                 }
             }
 

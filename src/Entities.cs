@@ -520,7 +520,7 @@ public class Entities : MonoBehaviour
     {
         if (rb.velocity != Vector2.zero)
         {
-            timerForSlider += 1 * Time.deltaTime;
+            timerForSlider += Time.deltaTime;
             if (timerForSlider > 1f)
             {
                 rb.velocity = Vector2.zero;

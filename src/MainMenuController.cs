@@ -122,12 +122,12 @@ public class MainMenuController : MonoBehaviour
         // again.
         if (PauseMenuController.isPaused) {
             Time.timeScale = 1;
-        sfxSource.GetComponent<AudioSource>().clip = onClickSound;
-        sfxSource.GetComponent<AudioSource>().Play();
+        sfxSource.clip = onClickSound;
+        sfxSource.Play();
         Time.timeScale = 0;
         } else {
-            sfxSource.GetComponent<AudioSource>().clip = onClickSound;
-            sfxSource.GetComponent<AudioSource>().Play();
+            sfxSource.clip = onClickSound;
+            sfxSource.Play();
         }
     }
 

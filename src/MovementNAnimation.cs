@@ -179,9 +179,9 @@ public class MovementNAnimation : MonoBehaviour
         {
             // moveSpeed is set to 0 while attacking or teleporting, which freezes walking without
             // disabling input.
-            transform.position = new Vector3(charTrans.transform.position.x + xInput * moveSpeed * Time.deltaTime,
-                                             charTrans.transform.position.y + yInput * moveSpeed * Time.deltaTime,
-                                             charTrans.transform.position.z);
+            transform.position = new Vector3(charTrans.position.x + xInput * moveSpeed * Time.deltaTime,
+                                             charTrans.position.y + yInput * moveSpeed * Time.deltaTime,
+                                             charTrans.position.z);
             if (!attackScript.isReallyAttacking)
             {
                 anim.SetFloat("moveX", xInput);
@@ -327,7 +327,7 @@ public class MovementNAnimation : MonoBehaviour
             isTeleport = true;
 
             // Calculates a distance to walk durng the teleport
-            direction = (crossHair.transform.position - charTrans.position).normalized;
+            direction = (crossHair.position - charTrans.position).normalized;
 
             // Stops teleport from happening before shadowclones show
             yield return new WaitForSeconds(0.6f);

@@ -86,7 +86,7 @@ public class PlayerStatFill : MonoBehaviour
         int toRemove = heartsList.Count - health;
         for (int i = 1; i <= toRemove; i++) {
             int indexRemoval = heartsList.Count - 1;
-            heartsList[indexRemoval].gameObject.GetComponent<Animator>().enabled = true;
+            heartsList[indexRemoval].GetComponent<Animator>().enabled = true;
             // The 0.7 second delay lets the heart's animation play before it is destroyed.
             Destroy(heartsList[indexRemoval], 0.7f);
             heartsList.RemoveAt(indexRemoval);

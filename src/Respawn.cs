@@ -51,7 +51,7 @@ public class Respawn : MonoBehaviour
             deadEnemies[0].transform.rotation = Quaternion.identity;
             // Always removes the head of the list, so enemies come back in the order they were
             // added, one every respawnTime + 0.4 seconds.
-            deadEnemies.Remove(deadEnemies[0].gameObject);
+            deadEnemies.Remove(deadEnemies[0]);
             startReviveProcess = true;
         }
     }   

@@ -32,7 +32,7 @@ public class TeleportRock : MonoBehaviour
         anim = GameObject.Find("Player").GetComponent<Animator>();
         playerTrans = GameObject.FindWithTag("Player").transform;
         playerScript = GameObject.FindWithTag("Player").GetComponent<MovementNAnimation>();
-        mainCam = Camera.main.gameObject.transform;
+        mainCam = Camera.main.transform;
         gameManager = GameObject.Find("GameManager");
         selfAnim = GetComponent<Animator>();
       
