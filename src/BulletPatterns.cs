@@ -76,8 +76,7 @@ public class BulletPatterns : Entities
                 float angleStep = firingAngle / numberOfBullets;
                 // Each bullet turns the spawn point one more step, so the volley starts from its aim.
                 float angle = spawnPointTrans.eulerAngles.z + angleStep;
-                Quaternion rotation = Quaternion.AngleAxis(angle, Vector3.forward);
-                spawnPointTrans.rotation = rotation;
+                spawnPointTrans.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
                 GameObject bullet = Instantiate(projectile, spawnPointTrans.position, spawnPointTrans.rotation);
                 Rigidbody2D rb = bullet.GetComponent<Rigidbody2D>();
                 rb.AddForce(spawnPointTrans.up * projectileSpeed);

@@ -83,9 +83,7 @@ public class ButtonTrigger : MonoBehaviour
     public void TriggerPuzzle()
     {
         // Only pans once the whole order is complete; wrong or partial steps do nothing here.
-        bool checkGarbage = InOrderPuzzle.CorrectOrder(targetObject);
-
-        if (checkGarbage)
+        if (InOrderPuzzle.CorrectOrder(targetObject))
         {
             TriggerPan();
         }

@@ -482,7 +482,6 @@ public class Entities : MonoBehaviour
     IEnumerator KnockBack(Transform playerPos)
     {
         Vector2 direction = transform.position - playerPos.position;
-        Rigidbody2D rb = GetComponent<Rigidbody2D>();
         // The force scales with distance to the player, so a far hit pushes harder; velocity is
         // zeroed after 0.25 s.
         rb.AddForce(direction * 9999999 * 3);

@@ -23,8 +23,7 @@ public class Rules : MonoBehaviour {
         {
             // Out-of-range values are clamped rather than rejected, so setting 25 stores 18 and -3
             // stores 0.
-            value = Mathf.Clamp(value, 0, 18);
-            maxPlayerHealth = value;
+            maxPlayerHealth = Mathf.Clamp(value, 0, 18);
         }
     }
 
@@ -36,8 +35,7 @@ public class Rules : MonoBehaviour {
         }
         set
         {
-            value = Mathf.Clamp(value, 0, 350);
-            maxPlayerMana = value;
+            maxPlayerMana = Mathf.Clamp(value, 0, 350);
         }
     }
 
