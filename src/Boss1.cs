@@ -176,8 +176,8 @@ public class Boss1 : BulletPatterns
         {
             AimPerson(0f);
             // Example: spreadShotBulletAmount=5 gives between 4 and 8 bullets per volley.
-            int RandBulletAmount = Random.Range((spreadShotBulletAmount - 1), (spreadShotBulletAmount + 4));
-            StartCoroutine(DirectedSpreadShot(bullet, spawnPoint.transform, RandBulletAmount, spreadShotAngle));
+            int randBulletAmount = Random.Range((spreadShotBulletAmount - 1), (spreadShotBulletAmount + 4));
+            StartCoroutine(DirectedSpreadShot(bullet, spawnPoint.transform, randBulletAmount, spreadShotAngle));
             AudioSource.PlayClipAtPoint(soundsLists.shoot, transform.position);
             yield return new WaitForSeconds(timeBetweenShots);
         }
