@@ -281,15 +281,13 @@ public class Attack : MovementNAnimation
         destructible.GetComponent<Collider2D>().enabled = false;
         if (destructible.GetComponent<IncreaseMaxHealth>() != null)
         {
-            // Disabling the object and then increasing health
-            destructible.GetComponent<Collider2D>().enabled = false;
+            // Increasing health (the collider is already off)
             destructible.GetComponent<IncreaseMaxHealth>().UpgradeHealth();
         }
 
         if (destructible.GetComponent<IncreaseMaxMana>() != null)
         {
-            // Disabling the object and then increasing max mana
-            destructible.GetComponent<Collider2D>().enabled = false;
+            // Increasing max mana (the collider is already off)
             destructible.GetComponent<IncreaseMaxMana>().UpgradeMana();
         }
 
